@@ -93,14 +93,13 @@ public class AudioManager : MonoBehaviour {
  	}
  	
  	public static bool IsCanPlayMusic(){
- 		// True only when the key was saved as 0; an unsaved key reads -1 and gives false, unlike
- 		// Awake, which defaults to on.
- 		int ip = PlayerPrefs.GetInt("MusicEnable",-1);
+ 		// True when the key is 0 or unsaved, as in Awake, which defaults to on.
+ 		int ip = PlayerPrefs.GetInt("MusicEnable",0);
  		return (ip == 0) ? true: false;
  	}
  	
  	public static bool IsCanPlaySound(){
- 		int ip = PlayerPrefs.GetInt("SoundEnable",-1);
+ 		int ip = PlayerPrefs.GetInt("SoundEnable",0);
  		return (ip == 0) ? true: false;
  	}
  	
