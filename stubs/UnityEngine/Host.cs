@@ -161,6 +161,7 @@ namespace UnityEngine
 			pendingLevel = null;
 			foreach (GameObject go in objects.ToArray())
 				if (go.transform.parent == null && !go.keep) DestroyNow(go);
+			VectorLine.lines.Clear();
 			Application.loadedLevelName = name;
 			int first = comps.Count;
 			loading = true;
