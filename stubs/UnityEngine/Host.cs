@@ -73,6 +73,7 @@ namespace UnityEngine
 			Time.time = fixedTime = 0;
 			Time.timeScale = 1;
 			Input.touches = new Touch[0];
+			Input.mousePosition = Vector3.zero;
 			exceptions = 0;
 		}
 
