@@ -10,6 +10,7 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Scenes.Register();
 		Application.LoadLevel(args.Length > 0 ? args[0] : "level");
 		Host.Frame();
@@ -23,7 +24,7 @@ public static class Program
 		}
 	}
 
-	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+	static float F(string s) { return float.Parse(s); }
 
 	static void Run(string[] w)
 	{
@@ -68,13 +69,13 @@ public static class Program
 	/// <summary>What the screen would show.</summary>
 	public static void Show()
 	{
-		Console.WriteLine("state: " + GameControl.GetGameState() + ", time " + Time.time.ToString("F2", CultureInfo.InvariantCulture));
+		Console.WriteLine("state: " + GameControl.GetGameState() + ", time " + Time.time.ToString("F2"));
 		foreach (UILabel label in Host.FindAll<UILabel>())
 			Console.WriteLine("label " + Path(label) + ": \"" + label.text + "\"");
 		foreach (UISprite sprite in Host.FindAll<UISprite>())
-			Console.WriteLine("sprite " + Path(sprite) + ": " + sprite.spriteName + " " + sprite.color + " width " + sprite.transform.localScale.x.ToString(CultureInfo.InvariantCulture));
+			Console.WriteLine("sprite " + Path(sprite) + ": " + sprite.spriteName + " " + sprite.color + " width " + sprite.transform.localScale.x);
 		foreach (UISlider slider in Host.FindAll<UISlider>())
-			Console.WriteLine("slider " + slider.name + ": " + slider.sliderValue.ToString("F2", CultureInfo.InvariantCulture));
+			Console.WriteLine("slider " + slider.name + ": " + slider.sliderValue.ToString("F2"));
 		foreach (VectorLine line in VectorLine.lines)
 			if (line.active && line.drawn) Console.WriteLine("line " + line.name + ": " + (line.maxDrawIndex + 1) + " points");
 		foreach (LineRenderer line in Host.FindAll<LineRenderer>())

@@ -3,7 +3,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum LineType { Continuous, Discrete }
+public enum LineType { Continuous }
 
 public class VectorLine
 {

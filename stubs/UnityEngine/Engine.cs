@@ -174,7 +174,7 @@ namespace UnityEngine
 		public static float volume = 1;
 	}
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { ScaleToFit }
 
 	public static class GUI
 	{

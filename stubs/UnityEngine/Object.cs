@@ -33,7 +33,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Host.Destroy(obj); }
 		public static void DestroyObject(Object obj) { Host.Destroy(obj); }
 		public static void DontDestroyOnLoad(Object obj) { ((GameObject)obj).keep = true; }
-		public override string ToString() { return name; }
 	}
 
 	public class GameObject : Object
@@ -108,7 +107,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return mGameObject; } internal set { mGameObject = value; } }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } }
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
@@ -141,9 +139,7 @@ namespace UnityEngine
 
 	public class Coroutine { }
 
-	public class YieldInstruction { }
-
-	public class WaitForSeconds : YieldInstruction
+	public class WaitForSeconds
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
