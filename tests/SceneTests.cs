@@ -154,6 +154,7 @@ public class SceneTests : World
 		Roll("EventTrigger", 3, 0);
 		Host.Wait(2);
 		Assert.Equal(new Vector3(4, 1, 8), Obj("Gate").transform.position);
+		Assert.Equal(0, Get<ColliderEvent>("EventTrigger").state);
 
 		ball = Roll("Spring", 0, 0);
 		Obj("Spring").transform.position = new Vector3(10, 0.5f, -8);
@@ -192,7 +193,6 @@ public class SceneTests : World
 		Host.Wait(1.5f);
 		GameObject first = BookControl.GetCurBallOjb();
 		Assert.InRange(slider.sliderValue, 0.6f, 0.61f);
-		Assert.InRange(first.rigidbody.velocity.x, 5, 12);
 		Assert.Contains("sound: fashe", Out.ToString());
 		Host.Wait(6);
 		GameObject second = BookControl.GetCurBallOjb();
@@ -202,6 +202,8 @@ public class SceneTests : World
 		Assert.True(!Obj("Tip1"));
 		Host.Wait(4);
 		Assert.True(Obj("Tip1") && Obj("Tip2"));
+		Assert.InRange(first.transform.position.x, -8 + 0.98f * 12 - 0.5f, -8 + 0.98f * 12);
+		Assert.InRange(second.transform.position.z, -0.98f * 6, -0.98f * 6 + 0.5f);
 	}
 
 	[Fact]
