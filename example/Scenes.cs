@@ -136,11 +136,18 @@ public static class Scenes
 		control.balls = new GameObject[] { Ball("Ball", 500, balls), Ball("Ball2", 300, balls), Ball("Ball3", 500, balls) };
 		Host.Prefab(balls);
 
+		// The tutorial's holes move with the born point from step to step.
+		Vector3[] holes = tutorial ? new Vector3[] { new Vector3(-2, 0.5f, 0), new Vector3(-14, 0.5f, 0) } : new Vector3[] { new Vector3(0, 0.5f, 0), new Vector3(6, 0.5f, 0) };
+		control.BallTargetPoints = new GameControl.TargetPointData[2];
+		for (int i = 0; i < 2; i++)
+		{
+			Transform hole = Obj("Hole" + (i + 1), holes[i], tutorial ? bornRoot : null).transform;
+			hole.localScale = new Vector3(2, 1, 2);
+			control.BallTargetPoints[i] = new GameControl.TargetPointData { Pos = hole };
+		}
+
 		if (tutorial)
 		{
-			Transform hole = Obj("Hole", new Vector3(-2, 0.5f, 0), bornRoot).transform;
-			hole.localScale = new Vector3(2, 1, 2);
-			control.BallTargetPoints = new GameControl.TargetPointData[] { new GameControl.TargetPointData { Pos = hole } };
 			GameControl.NewPlayData play = control.mNewPlayData;
 			play.isValid = true;
 			play.exerciseParent = Obj("Exercise", Vector3.zero, null);
@@ -163,13 +170,6 @@ public static class Scenes
 		}
 		else
 		{
-			control.BallTargetPoints = new GameControl.TargetPointData[2];
-			for (int i = 0; i < 2; i++)
-			{
-				Transform hole = Obj("Hole" + (i + 1), new Vector3(i * 6, 0.5f, 0), null).transform;
-				hole.localScale = new Vector3(2, 1, 2);
-				control.BallTargetPoints[i] = new GameControl.TargetPointData { Pos = hole };
-			}
 			Ball("TargetBall", 500, null).transform.position = new Vector3(-8, 0.5f, 4);
 
 			Obstacle<CollideSpring>("Spring", 120, false);

@@ -65,7 +65,7 @@ public class AudioManager : MonoBehaviour {
  			musicSource.ignoreListenerVolume = true;
  			if(playMusic){
  				// Only started when the list is non-empty, since MusicRoutine indexes musicList.
- 				StartCoroutine(MusicRoutine());
+ 				StartCoroutine("MusicRoutine");
  			}
  		}
  		
@@ -196,8 +196,8 @@ Debug.Log("ffff");
  	
  	
  	public static void StopMusic(){
+ 		audioManager.playMusic = false;
  		if(audioManager.musicSource){
- 			audioManager.playMusic = false;
  			audioManager.musicSource.Stop();
  			audioManager.StopCoroutine("MusicRoutine");
  		}
@@ -211,7 +211,9 @@ Debug.Log("ffff");
  		if(!audioManager.playMusic){
  			audioManager.playMusic = true;
  			
- 			audioManager.StartCoroutine(audioManager.MusicRoutine());
+ 			if(audioManager.musicSource){
+ 				audioManager.StartCoroutine("MusicRoutine");
+ 			}
  		}
  		
  		if(audioManager.mLocalStore){

@@ -100,7 +100,7 @@ public class BookControl : MonoBehaviour {
 		// pingPong legs and hands on at 4 or 6.
 		iTween.MoveTo(UILabelTips[3].gameObject,iTween.Hash("y",5,"islocal",true,
 															"time",0.5,
-															"easytype",iTween.EaseType.easeInOutSine,
+															"easetype",iTween.EaseType.easeInOutSine,
 															"looptype",iTween.LoopType.pingPong,
 															"oncomplete","BornPointFinish",
 															"oncompletetarget",this.gameObject));
@@ -182,7 +182,7 @@ public class BookControl : MonoBehaviour {
 			UILabelTips[4].SetActive(true);
 			iTween.MoveTo(UILabelTips[4].gameObject,iTween.Hash("y",5,"islocal",true,
 															"time",0.5,
-															"easytype",iTween.EaseType.easeInOutSine,
+															"easetype",iTween.EaseType.easeInOutSine,
 															"looptype",iTween.LoopType.pingPong,
 															"oncomplete","TargetPointFinish",
 															"oncompletetarget",this.gameObject));
@@ -202,7 +202,7 @@ public class BookControl : MonoBehaviour {
 			UILabelTips[0].SetActive(true);
 			iTween.MoveTo(UILabelTips[0].gameObject,iTween.Hash( "y",5,"islocal",true,
 															"time",0.5,
-															"easytype",iTween.EaseType.easeInOutSine,
+															"easetype",iTween.EaseType.easeInOutSine,
 															"looptype",iTween.LoopType.pingPong,
 															"oncomplete","BarFinish",
 															"oncompletetarget",this.gameObject));
@@ -243,7 +243,7 @@ public class BookControl : MonoBehaviour {
 			indexForBar = 0;
 			iTween.MoveTo(UILabelTips[0].gameObject,iTween.Hash("y",5,"islocal",true,
 															"time",0.5,
-															"easytype",iTween.EaseType.easeInOutSine,
+															"easetype",iTween.EaseType.easeInOutSine,
 															"looptype",iTween.LoopType.pingPong,
 															"oncomplete","BarFinish",
 															"oncompletetarget",this.gameObject));
@@ -255,11 +255,11 @@ public class BookControl : MonoBehaviour {
 			UILabelTips[2].SetActive(true);
 			iTween.MoveTo(UILabelTips[1].gameObject,iTween.Hash("y",5,"islocal",true,
 																"time",0.5,
-																"easytype",iTween.EaseType.easeInOutSine,
+																"easetype",iTween.EaseType.easeInOutSine,
 																"looptype",iTween.LoopType.pingPong));
 			iTween.MoveTo(UILabelTips[2].gameObject,iTween.Hash("y",5,"islocal",true,
 																"time",0.5,
-																"easytype",iTween.EaseType.easeInOutSine,
+																"easetype",iTween.EaseType.easeInOutSine,
 																"looptype",iTween.LoopType.pingPong));
 		}
 		// Cancels any Invoke still pending on this component.

@@ -210,7 +210,7 @@ public class CameraControl : MonoBehaviour {
 
 					if(!bDragRadar){
 						zoomScreenPos=(Vector3)(touch0.position + touch1.position)/2.0f;
-						if(touch0.phase==TouchPhase.Moved & touch0.phase == TouchPhase.Moved )
+						if(touch0.phase==TouchPhase.Moved || touch1.phase == TouchPhase.Moved )
 						{
 							Vector3 lastPinch=touch0.position-touch0.deltaPosition - (touch1.position-touch1.deltaPosition);
 							Vector3 pinch=touch0.position-touch1.position;
@@ -400,7 +400,7 @@ public class CameraControl : MonoBehaviour {
 		if(t_distance != defaultRadius){
 			// onupdate reruns LimitViewIng each frame, so the bounds track the animated distance.
 			iTween.MoveTo(cam.gameObject, iTween.Hash("z", -defaultRadius, "islocal", true, 
-			                                          "time", 1.5,"easytype", iTween.EaseType.easeOutQuad,
+			                                          "time", 1.5,"easetype", iTween.EaseType.easeOutQuad,
 			                                          "onupdate", "LimitViewIng",
 			                                          "onupdatetarget", this.gameObject
 			                                          ));
@@ -414,7 +414,7 @@ public class CameraControl : MonoBehaviour {
 		// SelectBall state.
 		iTween.MoveTo(this.gameObject, iTween.Hash("x", GameControl.GetBallBornPoint().position.x>0 ? -minPosX : minPosX, "z", 0, 
 		                                           "islocal", true, "time", 1.5f, 
-		                                           "easytype", iTween.EaseType.linear, 
+		                                           "easetype", iTween.EaseType.linear, 
 		                                           "oncomplete", "MoveToWaypoint", 
 		                                           "oncompletetarget", this.gameObject));
 	}
@@ -433,14 +433,14 @@ public class CameraControl : MonoBehaviour {
 	/// </summary>
 	void OnStartMoveCamera(){
 		iTween.MoveTo(cam.gameObject, iTween.Hash("z", -maxRadius, "islocal", true, 
-		                                          "time", 2,"easytype", iTween.EaseType.easeOutQuad,
+		                                          "time", 2,"easetype", iTween.EaseType.easeOutQuad,
 		                                          "oncomplete", "GameStart", 
 		                                          "oncompletetarget", this.gameObject
 		                                          ));
 		
 		iTween.MoveTo(this.gameObject, iTween.Hash("x", 0, 
 		                                           "islocal", true, "time", 3, 
-		                                           "easytype", iTween.EaseType.linear));
+		                                           "easetype", iTween.EaseType.linear));
 	}
 	
 	void OnDrawGizmos(){

@@ -14,7 +14,7 @@ public class ColliderEvent : MonoBehaviour {
 		{
 			obj = ((GameObject)transform.parent.gameObject);
 			// Pulses the parent's alpha between its current value and 0.5, forever.
-			iTween.ColorTo(obj,iTween.Hash("a",0.5f,"time",0.5f,"easytype", iTween.EaseType.linear,"looptype",iTween.LoopType.pingPong));
+			iTween.ColorTo(obj,iTween.Hash("a",0.5f,"time",0.5f,"easetype", iTween.EaseType.linear,"looptype",iTween.LoopType.pingPong));
 		}
 	}
 	
@@ -31,11 +31,11 @@ public class ColliderEvent : MonoBehaviour {
 		if(other.gameObject.tag=="balls"&&(bool)target){
 			if (state == 0) {
 				state = 1;
-				iTween.MoveTo(target,iTween.Hash("position",targetOpenPoint,"islocal",true,"time",1.0f,"easytype", iTween.EaseType.linear));
+				iTween.MoveTo(target,iTween.Hash("position",targetOpenPoint,"islocal",true,"time",1.0f,"easetype", iTween.EaseType.linear));
 				obj.renderer.material.mainTexture = TextureOpen;
 			}else if(state == 1){
 				state = 0;
-				iTween.MoveTo(target,iTween.Hash("position",targetClosePoint,"islocal",true,"time",1.0f,"easytype", iTween.EaseType.linear));
+				iTween.MoveTo(target,iTween.Hash("position",targetClosePoint,"islocal",true,"time",1.0f,"easetype", iTween.EaseType.linear));
 				obj.renderer.material.mainTexture = TextureClose;
 			}
 		}

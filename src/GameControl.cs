@@ -207,7 +207,9 @@ public class GameControl : MonoBehaviour
 									// advances to the next step instead of winning.
 									if (mNewPlayData.isValid) 
 		                            {
-										targetPoint.hit = false;
+										foreach (TargetPointData point in BallTargetPoints)
+											point.hit = false;
+										resultTargetNum = 0;
 										mExistBalls.Remove(sGameControl.mCurBall.GetComponent<BallInfo>());
 		                                DestroyObject(sGameControl.mCurBall);
 		                                mNewPlayData.curSetp++;

@@ -77,12 +77,12 @@ public class PaoPaoManager : MonoBehaviour {
 			{
 				this.transform.eulerAngles = new Vector3(0, 224, 0);
 				// Moves back and forth 0.5 units along local x, taking 0.5 s each way.
-				iTween.MoveTo(this.gameObject, iTween.Hash("x", this.transform.localPosition.x - 0.5f, "time", 0.5f, "islocal", true, "easytype", iTween.EaseType.linear, "looptype", iTween.LoopType.pingPong));
+				iTween.MoveTo(this.gameObject, iTween.Hash("x", this.transform.localPosition.x - 0.5f, "time", 0.5f, "islocal", true, "easetype", iTween.EaseType.linear, "looptype", iTween.LoopType.pingPong));
 			}
 			else
 			{
 				this.transform.eulerAngles = new Vector3(0, 134, 0);
-				iTween.MoveTo(this.gameObject, iTween.Hash("z", this.transform.localPosition.z - 0.5f, "time", 0.5f, "islocal", true, "easytype", iTween.EaseType.linear, "looptype", iTween.LoopType.pingPong));
+				iTween.MoveTo(this.gameObject, iTween.Hash("z", this.transform.localPosition.z - 0.5f, "time", 0.5f, "islocal", true, "easetype", iTween.EaseType.linear, "looptype", iTween.LoopType.pingPong));
 			}
 		}
 	}

@@ -66,6 +66,7 @@ public class WindowPass : MonoBehaviour {
 			if(i<= curPlayId)
 			{
 				Spcom.color = ButtonColor[UIMenu.GetCurPlayTheme()-1];
+				Spcom.spriteName = "pass_1";
 				label.text = (i+1).ToString();
 				
 				var score  = DataCenter.GetPassScore (UIMenu.GetCurPlayTheme(),i+1);
@@ -114,6 +115,7 @@ public class WindowPass : MonoBehaviour {
 				if(i<= curPlayId)
 				{
 					Spcom.color = ButtonColor[UIMenu.GetCurPlayTheme()-1];
+					Spcom.spriteName = "pass_1";
 					label.text = (i+1).ToString();
 					
 					var score  = DataCenter.GetPassScore (UIMenu.GetCurPlayTheme(),i+1);

@@ -90,7 +90,7 @@ public class LevelTests : World
 	}
 
 	[Fact]
-	public void TutorialStepsComeByThemselvesAdvanceOnTheHoleReplayOnAMissAndEndInAWin()
+	public void TutorialStepsComeByThemselvesAdvanceOnClearingTheHolesReplayOtherwiseAndEndInAWin()
 	{
 		string steps = "";
 		GameControl.FinishOneStudyHandler onStep = (cur, max) => steps += cur + "/" + max + " ";
@@ -114,14 +114,23 @@ public class LevelTests : World
 			Shoot(new Vector3(-2, 0.5f, 0));
 			WaitFor(GameState.CameraAnim);
 			WaitFor(GameState.GameBegin);
+			Assert.Equal("1/2 ", steps);
+			Shoot(new Vector3(-14, 0.5f, 0));
+			WaitFor(GameState.CameraAnim);
+			WaitFor(GameState.GameBegin);
 			Assert.Equal("1/2 2/2 ", steps);
 			Assert.Equal(new Vector3(-8, 0.5f, -6), Ball.transform.position);
 			Assert.Null(Obj("Gold(Clone)"));
 			Assert.Equal("Exercise", Obj("Speed(Clone)").transform.parent.name);
 
 			Shoot(new Vector3(-2, 0.5f, -6));
+			WaitFor(GameState.CameraAnim);
+			WaitFor(GameState.GameBegin);
+			Assert.Equal(2100, Score);
+			Assert.Equal("1/2 2/2 ", steps);
+			Shoot(new Vector3(-14, 0.5f, -6));
 			WaitFor(GameState.GameWin);
-			Assert.Equal(1400, Score);
+			Assert.Equal(2800, Score);
 		}
 		finally
 		{

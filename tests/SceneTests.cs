@@ -44,7 +44,7 @@ public class SceneTests : World
 	}
 
 	[Fact]
-	public void PinchZoomsInToMinRadiusAndOutToMaxRadius()
+	public void PinchZoomsInToMinRadiusAndOutToMaxRadius_OneFingerMayStayStill()
 	{
 		Load("level");
 		Choose(0);
@@ -54,7 +54,7 @@ public class SceneTests : World
 		Assert.InRange(Zoom, 8 - 1.7f, 8);
 		Host.Release();
 		Host.Touch(new Vector2(100, 450), new Vector2(700, 450));
-		for (int d = 10; d <= 200; d += 10) Host.Touch(new Vector2(100 + d, 450), new Vector2(700 - d, 450));
+		for (int d = 20; d <= 400; d += 20) Host.Touch(new Vector2(100, 450), new Vector2(700 - d, 450));
 		Host.Wait(3);
 		Assert.InRange(Zoom, 30, 31.7f);
 	}
@@ -225,7 +225,7 @@ public class SceneTests : World
 	}
 
 	[Fact]
-	public void WindowPassDrawsTheChosenThemesUnlockedLevelsWithBarsAndGreysTheLocked()
+	public void WindowPassDrawsTheChosenThemesUnlockedLevelsWithBarsAndGreysTheLocked_AnotherThemeRedrawsThem()
 	{
 		DataCenter.SetPassCountOfTheme(2, 11);
 		DataCenter.SetPassScore(2, 1, 12200);
@@ -233,6 +233,7 @@ public class SceneTests : World
 		DataCenter.SetPassScore(2, 3, 5000);
 		DataCenter.SetPassScore(2, 12, 9000);
 		Load("menu");
+		Obj("UIMenu").SendMessage("OnThemeClick", 1);
 		Obj("UIMenu").SendMessage("OnThemeClick", 2);
 		WindowPass pass = Get<WindowPass>("WindowPass");
 		Assert.Equal("name_desert", pass.ThemeName.spriteName);
@@ -242,6 +243,8 @@ public class SceneTests : World
 			Assert.Equal(bars[i], Obj("1-2-" + (i + 1)).GetComponentInChildren<UITiledSprite>().transform.localScale.x, 2);
 		GameObject unlocked = Obj("1-2-12"), locked = Obj("1-2-13");
 		Assert.Equal("12", unlocked.GetComponentInChildren<UILabel>().text);
+		Assert.Equal("pass_1", Obj("1-2-2").GetComponentInChildren<UISlicedSprite>().spriteName);
+		Assert.Equal("pass_1", unlocked.GetComponentInChildren<UISlicedSprite>().spriteName);
 		Assert.Equal(85 * 0.66f, unlocked.GetComponentInChildren<UITiledSprite>().transform.localScale.x, 2);
 		Assert.Equal(pass.ButtonColor[1], unlocked.GetComponent<UIButton>().defaultColor);
 		Assert.Equal("", locked.GetComponentInChildren<UILabel>().text);

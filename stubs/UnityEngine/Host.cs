@@ -342,10 +342,10 @@ namespace UnityEngine
 			c.destroyed = true;
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator it)
+		// As in Unity, only a coroutine started by its method's name can be stopped by that name.
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator it, string name)
 		{
-			string name = it.GetType().Name;
-			Routine r = new Routine { owner = owner, it = it, name = name.Substring(1, Math.Max(0, name.IndexOf('>') - 1)) };
+			Routine r = new Routine { owner = owner, it = it, name = name };
 			if (Step(r)) routines.Add(r);
 			return new Coroutine();
 		}

@@ -131,7 +131,12 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(string methodName)
+		{
+			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			return Host.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
+		}
 		public void StopCoroutine(string methodName) { Host.StopCoroutine(this, methodName); }
 		public void Invoke(string methodName, float time) { Host.Invoke(this, methodName, time); }
 		public void CancelInvoke() { Host.CancelInvoke(this); }
