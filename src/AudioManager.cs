@@ -187,7 +187,7 @@ Debug.Log("ffff");
  		}
  	}
  	
- 	public static void RePlaypSound(){
+ 	public static void RePlaySound(){
  		audioManager.playSound = true;
  		if(audioManager.mLocalStore){
  			PlayerPrefs.SetInt("SoundEnable", (audioManager.playSound)?0:1);

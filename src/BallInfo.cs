@@ -53,7 +53,7 @@ public class BallInfo : MonoBehaviour {
 		// Any contact clears the rest flag until FixedUpdate measures again.
 		forStatic = false;
 		//确认当前是否撞击球动作
-		if ((collision.gameObject.tag == "balls") && (GameControl.GetCurBallOjb()==this.gameObject) ) {
+		if ((collision.gameObject.tag == "balls") && (GameControl.GetCurBallObj()==this.gameObject) ) {
 			HUDTextDisplay hud = collision.gameObject.GetComponent<HUDTextDisplay>();
 			//撞击其它球产生积分要求
 			if(hud){

@@ -270,7 +270,7 @@ public class BookControl : MonoBehaviour {
 	
 	#region Static Funcs
 	
-	public static GameObject GetCurBallOjb(){
+	public static GameObject GetCurBallObj(){
 		
 		return stBook.mTheBall;
 	}

@@ -71,7 +71,7 @@ public class GameControl : MonoBehaviour
 	public static event BallStartDragHandler onBallDrag;
 
 	public delegate void FinishOneStudyHandler(int cur, int max);
-	public static event FinishOneStudyHandler OnFinshOneStep;
+	public static event FinishOneStudyHandler OnFinishOneStep;
 
 	public delegate void TheBallCreated(int index);
 	public static event TheBallCreated OnTheBallCreated;	
@@ -314,7 +314,7 @@ public class GameControl : MonoBehaviour
         sGameControl.mCurBall = ball;
     }
 
-    static public GameObject GetCurBallOjb(){
+    static public GameObject GetCurBallObj(){
         return sGameControl? sGameControl.mCurBall : null;
     }
 
@@ -604,9 +604,9 @@ public class GameControl : MonoBehaviour
 			return;
 		}
 
-		if(OnFinshOneStep != null)
+		if(OnFinishOneStep != null)
 		{
-			OnFinshOneStep(mNewPlayData.curSetp + 1, mNewPlayData.stepInfos.Count);
+			OnFinishOneStep(mNewPlayData.curSetp + 1, mNewPlayData.stepInfos.Count);
 		}
 		
 		foreach(Transform item in mNewPlayData.exerciseParent.transform)

@@ -18,13 +18,13 @@ public class HandControl : MonoBehaviour {
 		if(!mIsNormal)
 		{
 			BookControl.OnTheBallCreated += OnInitHandPos;
-			BookControl.onBallDrag += OnProressHand;
-			BookControl.onBallStartMove += OnProressHandHide;
+			BookControl.onBallDrag += OnProgressHand;
+			BookControl.onBallStartMove += OnProgressHandHide;
 		}
 		else{
 			GameControl.OnTheBallCreated += OnInitHandPos;
-			GameControl.onBallDrag += OnProressHand;
-			GameControl.onBallStartMove += OnProressHandHide;
+			GameControl.onBallDrag += OnProgressHand;
+			GameControl.onBallStartMove += OnProgressHandHide;
 		}
 	}
 	
@@ -33,13 +33,13 @@ public class HandControl : MonoBehaviour {
 		if(!mIsNormal)
 		{
 			BookControl.OnTheBallCreated -= OnInitHandPos;
-			BookControl.onBallDrag -= OnProressHand;
-			BookControl.onBallStartMove -= OnProressHandHide;
+			BookControl.onBallDrag -= OnProgressHand;
+			BookControl.onBallStartMove -= OnProgressHandHide;
 		}
 		else{
 			GameControl.OnTheBallCreated -= OnInitHandPos;
-			GameControl.onBallDrag -= OnProressHand;
-			GameControl.onBallStartMove -= OnProressHandHide;
+			GameControl.onBallDrag -= OnProgressHand;
+			GameControl.onBallStartMove -= OnProgressHandHide;
 		}
 	}
 
@@ -47,13 +47,13 @@ public class HandControl : MonoBehaviour {
 		if(!mIsNormal)
 		{
 			GameControl.OnTheBallCreated -= OnInitHandPos;
-			GameControl.onBallDrag -= OnProressHand;
-			GameControl.onBallStartMove -= OnProressHandHide;
+			GameControl.onBallDrag -= OnProgressHand;
+			GameControl.onBallStartMove -= OnProgressHandHide;
 		}
 		else{
 			GameControl.OnTheBallCreated -= OnInitHandPos;
-			GameControl.onBallDrag -= OnProressHand;
-			GameControl.onBallStartMove -= OnProressHandHide;
+			GameControl.onBallDrag -= OnProgressHand;
+			GameControl.onBallStartMove -= OnProgressHandHide;
 		}
 	}
 	
@@ -78,7 +78,7 @@ public class HandControl : MonoBehaviour {
 	
 	void OnInitHandPos(int index)
 	{
-		GameObject ball = mIsNormal ? GameControl.GetCurBallOjb() : BookControl.GetCurBallOjb();
+		GameObject ball = mIsNormal ? GameControl.GetCurBallObj() : BookControl.GetCurBallObj();
 		transform.position = ball.transform.position;
 		
 		Hand_O.SetActive(true);
@@ -87,7 +87,7 @@ public class HandControl : MonoBehaviour {
 		Hand_P.transform.localEulerAngles = new Vector3(0, 0, 0);
 	}
 	
-	void OnProressHand(GameObject obj)
+	void OnProgressHand(GameObject obj)
 	{
 		Vector3 dir = mIsNormal ? GameControl.GetDragDir() : BookControl.GetDragDir();
 		
@@ -108,7 +108,7 @@ public class HandControl : MonoBehaviour {
 	}
 
 	
-	void OnProressHandHide(GameObject ball)
+	void OnProgressHandHide(GameObject ball)
 	{
 		// The pointer swings to 36 over 0.3 s, and then OnHide hides both hand parts.
 		iTween.RotateTo(Hand_P,iTween.Hash("y",36, "islocal",true,"time",0.3f,"easetype",iTween.EaseType.easeOutQuart,"looptype",iTween.LoopType.none,"oncompletetarget", gameObject, "oncomplete","OnHide"));

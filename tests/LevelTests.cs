@@ -94,7 +94,7 @@ public class LevelTests : World
 	{
 		string steps = "";
 		GameControl.FinishOneStudyHandler onStep = (cur, max) => steps += cur + "/" + max + " ";
-		GameControl.OnFinshOneStep += onStep;
+		GameControl.OnFinishOneStep += onStep;
 		try
 		{
 			Load("tutorial");
@@ -134,7 +134,7 @@ public class LevelTests : World
 		}
 		finally
 		{
-			GameControl.OnFinshOneStep -= onStep;
+			GameControl.OnFinishOneStep -= onStep;
 		}
 	}
 

@@ -96,7 +96,7 @@ public class SceneTests : World
 		Host.Wait(1);
 		Assert.DoesNotContain("sound:", Out.ToString());
 		AudioManager.RePlayMusic();
-		AudioManager.RePlaypSound();
+		AudioManager.RePlaySound();
 		AudioManager.PlayWinSound();
 		Assert.True(AudioManager.IsCanPlaySound() && AudioManager.IsCanPlayMusic());
 		Assert.Contains("sound: music1", Out.ToString());
@@ -191,11 +191,11 @@ public class SceneTests : World
 		Assert.Equal((int)(slider.sliderValue * 100) + "%", Get<UILabel>("SliderLabel").text);
 		Assert.Equal(0.6f * 400, Obj("WindowBookBar").transform.localPosition.x);
 		Host.Wait(1.5f);
-		GameObject first = BookControl.GetCurBallOjb();
+		GameObject first = BookControl.GetCurBallObj();
 		Assert.InRange(slider.sliderValue, 0.6f, 0.61f);
 		Assert.Contains("sound: fashe", Out.ToString());
 		Host.Wait(6);
-		GameObject second = BookControl.GetCurBallOjb();
+		GameObject second = BookControl.GetCurBallObj();
 		Assert.NotSame(first, second);
 		Assert.InRange(slider.sliderValue, 0.3f, 0.31f);
 		Assert.True(second.rigidbody.velocity.z < -1);

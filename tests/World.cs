@@ -47,7 +47,7 @@ public abstract class World : IDisposable
 
 	protected static int Score { get { return int.Parse(Get<UILabel>("ScoreLabel").text); } }
 
-	protected static GameObject Ball { get { return GameControl.GetCurBallOjb(); } }
+	protected static GameObject Ball { get { return GameControl.GetCurBallObj(); } }
 
 	protected static void WaitFor(GameState state)
 	{
