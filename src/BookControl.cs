@@ -51,7 +51,7 @@ public class BookControl : MonoBehaviour {
 	private GameObject mTheBall;
 	
 	//Ths var use judge the ball start moving or not.
-	private bool mIsFir;
+	private bool mIsFired;
 	private float mTime = 0;
 	
 	//When the slider arrived the maxvalue,the mTargetBar turn red and keep 1s,then while the ball start to move.
@@ -109,7 +109,7 @@ public class BookControl : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		if (mIsReady&&!mIsFir) {
+		if (mIsReady&&!mIsFired) {
 			//calculate the slider value.
 			mTime+=Time.deltaTime;
 			
@@ -126,7 +126,7 @@ public class BookControl : MonoBehaviour {
 			}
 			
 			if (mTime > mDealyTime) {
-				mIsFir = true;
+				mIsFired = true;
 				Vector3 theDir = pathPoints[1] - pathPoints[0];
 				
 				theDir.Normalize();
@@ -223,7 +223,7 @@ public class BookControl : MonoBehaviour {
 	void OverFinish(){
 		if(mIsSecondBall){
 			mIsReady = true;
-			mIsFir = false;
+			mIsFired = false;
 			mTime = 0;
 			mTheBall = Instantiate(mFirBall,mBornPoint.position,Quaternion.identity) as GameObject;
 

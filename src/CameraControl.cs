@@ -192,11 +192,11 @@ public class CameraControl : MonoBehaviour {
 					RaycastHit hit;
 					LayerMask layerMask = 1<<LayerManager.LayerBall();
 					
-					bool bDragRadar = false;
+					bool bOnBall = false;
 					
 					if( Physics.Raycast(ray, out hit,Mathf.Infinity,layerMask)){
 						
-						bDragRadar=true;
+						bOnBall=true;
 						
 					}
 					
@@ -204,11 +204,11 @@ public class CameraControl : MonoBehaviour {
 					
 					if( Physics.Raycast(ray, out hit,Mathf.Infinity,layerMask)){
 						
-						bDragRadar=true;
+						bOnBall=true;
 						
 					}
 
-					if(!bDragRadar){
+					if(!bOnBall){
 						zoomScreenPos=(Vector3)(touch0.position + touch1.position)/2.0f;
 						if(touch0.phase==TouchPhase.Moved || touch1.phase == TouchPhase.Moved )
 						{
@@ -264,14 +264,14 @@ public class CameraControl : MonoBehaviour {
 			
 			Vector2 vec0=touch0.deltaPosition.normalized;
 			Vector2 vec1=touch1.deltaPosition.normalized;
-			Vector2 vTest=(vec0+vec1)*0.5f;
+			Vector2 vMove=(vec0+vec1)*0.5f;
 			
-			float xPitch=transform.rotation.eulerAngles.x - vTest.y *rotationSpeed;
-			float yRotate=transform.rotation.eulerAngles.y + vTest.x *rotationSpeed;
+			float xPitch=transform.rotation.eulerAngles.x - vMove.y *rotationSpeed;
+			float yRotate=transform.rotation.eulerAngles.y + vMove.x *rotationSpeed;
 			
 			xPitch=Mathf.Clamp(xPitch, minRotateAngle, maxRotateAngle);
 			
-			Quaternion wantRotate=Quaternion.Euler(vTest.y, vTest.x, 0);
+			Quaternion wantRotate=Quaternion.Euler(vMove.y, vMove.x, 0);
 			
 			transform.rotation=Quaternion.Euler(xPitch, yRotate, 0);
 		}
@@ -285,19 +285,19 @@ public class CameraControl : MonoBehaviour {
 			Vector3 mousePos=Input.mousePosition;
 			
 			Vector3 dirT=transform.InverseTransformDirection(requiredRotation*Vector3.right);
-			float mPower=AutoMove ? 0.5f : 1;
+			float power=AutoMove ? 0.5f : 1;
 			
 			if(mousePos.x<=0){
-				thisT.Translate(dirT*panSpeed*deltaT*-3*mPower);
+				thisT.Translate(dirT*panSpeed*deltaT*-3*power);
 			}
 			else if(mousePos.x <=mousePanningZoneWidth){
-				thisT.Translate(dirT*panSpeed*deltaT*-1*mPower);
+				thisT.Translate(dirT*panSpeed*deltaT*-1*power);
 			}
 			else if(mousePos.x>=Screen.width){
-				thisT.Translate(dirT*panSpeed*deltaT*3*mPower);
+				thisT.Translate(dirT*panSpeed*deltaT*3*power);
 			}
 			else if(mousePos.x > Screen.width-mousePanningZoneWidth){
-				thisT.Translate(dirT*panSpeed*deltaT*1*mPower);
+				thisT.Translate(dirT*panSpeed*deltaT*1*power);
 			}
 			
 			
@@ -305,16 +305,16 @@ public class CameraControl : MonoBehaviour {
 			dirT=transform.InverseTransformDirection(requiredRotation*Vector3.forward);
 			
 			if(mousePos.y<=0){
-				thisT.Translate(dirT*panSpeed*deltaT*-3*mPower);
+				thisT.Translate(dirT*panSpeed*deltaT*-3*power);
 			}
 			else if(mousePos.y <=mousePanningZoneWidth){
-				thisT.Translate(dirT*panSpeed*deltaT*-1*mPower);
+				thisT.Translate(dirT*panSpeed*deltaT*-1*power);
 			}
 			else if(mousePos.y>=Screen.height){
-				thisT.Translate(dirT*panSpeed*deltaT*3*mPower);
+				thisT.Translate(dirT*panSpeed*deltaT*3*power);
 			}
 			else if(mousePos.y > Screen.height-mousePanningZoneWidth){
-				thisT.Translate(dirT*panSpeed*deltaT*1*mPower);
+				thisT.Translate(dirT*panSpeed*deltaT*1*power);
 			}
 			
 			if(AutoMove){AutoMove=false;}

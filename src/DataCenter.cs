@@ -63,11 +63,11 @@ public class DataCenter : MonoBehaviour {
 		// Overwrites the score even when it is lower. The theme total is then recomputed over
 		// levels 1..20 only, so any higher level is not counted.
 		PlayerPrefs.SetInt (1+"-" + theme + "-" + pass, score);
-		int v_i = 0;
+		int total = 0;
 		for (int i = 1; i<=20; i++) {
-			v_i += GetPassScore(theme,i);
+			total += GetPassScore(theme,i);
 		}
-		PlayerPrefs.SetInt ("score"+theme, v_i);
+		PlayerPrefs.SetInt ("score"+theme, total);
 	}
 	
 	public static int GetTheThemeCountScore(int theme)

@@ -76,7 +76,7 @@ public class GameControl : MonoBehaviour
 	public delegate void TheBallCreated(int index);
 	public static event TheBallCreated OnTheBallCreated;	
 
-    GameState sGameState;
+    GameState mGameState;
 
     int mCurBallCount;
 
@@ -108,7 +108,7 @@ public class GameControl : MonoBehaviour
 
     void Start()
     {
-        sGameState = GameState.GameReady;
+        mGameState = GameState.GameReady;
 
 		// Tutorial mode builds its first step before OnStateReady fires, so listeners see the step
 		// layout.
@@ -157,7 +157,7 @@ public class GameControl : MonoBehaviour
 
     void Update()
     {
-        if (sGameState == GameState.Gameing)
+        if (mGameState == GameState.Gameing)
         {
             if (mCurBall == null)
             {
@@ -191,10 +191,10 @@ public class GameControl : MonoBehaviour
 								//hit some hole plan it.
 								AudioManager.PlayJindongSound();
 
-								HUDTextDisplay who = item.GetComponent<HUDTextDisplay> ();
-								if(who != null)
+								HUDTextDisplay hud = item.GetComponent<HUDTextDisplay> ();
+								if(hud != null)
 								{
-									who.AddDisplayTex (700);
+									hud.AddDisplayTex (700);
 								}
 								UIGame.IncreaseScore(700);
 
@@ -216,7 +216,7 @@ public class GameControl : MonoBehaviour
 		                                StartPlayOneStep();
 										// StartPlayOneStep sets GameWin once the steps run out.
 										// OnStateReady must not fire after that.
-										if (sGameState != GameState.GameWin && OnStateReady != null)
+										if (mGameState != GameState.GameWin && OnStateReady != null)
 											OnStateReady();
 		                            } 
 		                            else 
@@ -323,9 +323,9 @@ public class GameControl : MonoBehaviour
     /// GameReady, Gameing, GameBegin and BallRun only store the value.
     /// </summary>
     static public void SetGameState(GameState state){
-        if (sGameControl.sGameState != state)
+        if (sGameControl.mGameState != state)
         {
-            sGameControl.sGameState = state;
+            sGameControl.mGameState = state;
             switch (state)
             {
             case GameState.CameraAnim:
@@ -370,7 +370,7 @@ public class GameControl : MonoBehaviour
     }
     static public GameState GetGameState()
     {
-        return sGameControl ? sGameControl.sGameState : GameState.GameReady;
+        return sGameControl ? sGameControl.mGameState : GameState.GameReady;
     }
 
     void OnBallStartMove(GameObject obj)
@@ -427,7 +427,7 @@ public class GameControl : MonoBehaviour
         if (mPause)
             return;
 
-		if(sGameState != GameState.GameBegin)
+		if(mGameState != GameState.GameBegin)
 		{
 			return;
 		}
@@ -446,7 +446,7 @@ public class GameControl : MonoBehaviour
 		if (mPause)
 			return;
 		
-		if (sGameState != GameState.GameBegin)
+		if (mGameState != GameState.GameBegin)
 		{
 			return;
 		}
@@ -456,7 +456,7 @@ public class GameControl : MonoBehaviour
 			return;
 		}
 
-		Boolean boutofViewport = false;
+		Boolean bOutOfViewport = false;
 		// A movement under 0.1 px on both axes is ignored. Near the screen edge (within 5 px), a
 		// still finger keeps aiming, and so keeps the camera moving, until power reaches 0.99.
 		if(Mathf.Abs((int)(gesture.deltaPosition.x*10)) == 0 && Mathf.Abs((int)(gesture.deltaPosition.y*10)) == 0)
@@ -468,7 +468,7 @@ public class GameControl : MonoBehaviour
 			}
 			else
 			{
-				boutofViewport = true;
+				bOutOfViewport = true;
 				if(GameControl.sGameControl.VigorBar.sliderValue >= 0.99f)
 				{
 					return;
@@ -508,7 +508,7 @@ public class GameControl : MonoBehaviour
 			// shows full power.
 			GameControl.sGameControl.VigorBar.sliderValue = PowerUnit * dis / 1000.0f;
 
-			if(boutofViewport)
+			if(bOutOfViewport)
 			{
 				if(GameControl.sGameControl.VigorBar.sliderValue < 1.0f)
 				{
@@ -527,7 +527,7 @@ public class GameControl : MonoBehaviour
         if (mPause)
             return;
 
-		if (sGameState != GameState.GameBegin)
+		if (mGameState != GameState.GameBegin)
 		{
 			return;
 		}
@@ -556,8 +556,8 @@ public class GameControl : MonoBehaviour
             vForceTarget = hitInfo.point;
             vForceTarget.y = mCurBall.transform.position.y;
 
-			Vector3 dirt = mCurBall.transform.position - vForceTarget;
-			dirt.Normalize ();
+			Vector3 dir = mCurBall.transform.position - vForceTarget;
+			dir.Normalize ();
 
             float dis = Vector3.Distance(vForceTarget, mCurBall.transform.position);
 			// Power is 100 * dis. A drag of 0.1 units or less (power ≤ invalidPower 10) fires
@@ -568,7 +568,7 @@ public class GameControl : MonoBehaviour
 				float power = PowerUnit * dis;
 
 				power = Mathf.Clamp(power, invalidPower, 1000.0f);
-				mCurBall.rigidbody.AddForce(dirt * power);
+				mCurBall.rigidbody.AddForce(dir * power);
 				if (onBallStartMove != null)
 				{
 					onBallStartMove(mCurBall);

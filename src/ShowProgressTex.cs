@@ -3,7 +3,7 @@ using UnityEngine;
 public class ShowProgressTex : MonoBehaviour {
 	public UILabel	label;
 	public Transform lastTs;
-	private float ofset;
+	private float offset;
 	private float lastOffset;
 
 	void Start () {
@@ -32,14 +32,14 @@ public class ShowProgressTex : MonoBehaviour {
 	/// </summary>
 	void OnSliderChange(float val)
 	{
-		ofset = val;
+		offset = val;
 		label.text = (int)(val * 100) + "%";
 	}
 
 	void OnBallStartMove(GameObject obj)
 	{
 		//记录
-		lastOffset = ofset;
+		lastOffset = offset;
 		// Marks the power of the last shot, at 150 units for full power.
 		lastTs.localPosition = new Vector3(lastOffset * 150.0f, 0, 0);
 	}

@@ -44,7 +44,7 @@ public class WindowPass : MonoBehaviour {
 		ThemeBGTheme.spriteName  = "theme" + UIMenu.GetCurPlayTheme();
 		ThemeBGLight.color    =  ThemeColors[UIMenu.GetCurPlayTheme()-1];
 
-		var curPlayId  = DataCenter.GetPassCountOfTheme(UIMenu.GetCurPlayTheme());
+		var passCount  = DataCenter.GetPassCountOfTheme(UIMenu.GetCurPlayTheme());
 		
 		for (int i=0; i<passGrid.transform.childCount; i++) {
 			Transform tran = passGrid.transform.GetChild(i);
@@ -63,7 +63,7 @@ public class WindowPass : MonoBehaviour {
 			UITiledSprite passUI = tran.GetComponentInChildren<UITiledSprite>();
 			// Index i is level i+1, so a pass count of n unlocks levels 1 to n+1, including the
 			// next unplayed one.
-			if(i<= curPlayId)
+			if(i<= passCount)
 			{
 				Spcom.color = ButtonColor[UIMenu.GetCurPlayTheme()-1];
 				Spcom.spriteName = "pass_1";
@@ -112,7 +112,7 @@ public class WindowPass : MonoBehaviour {
 				 UILabel label = tran.GetComponentInChildren<UILabel>();
 				
 				UITiledSprite passUI = tran.GetComponentInChildren<UITiledSprite>();
-				if(i<= curPlayId)
+				if(i<= passCount)
 				{
 					Spcom.color = ButtonColor[UIMenu.GetCurPlayTheme()-1];
 					Spcom.spriteName = "pass_1";
