@@ -94,13 +94,11 @@ public class AudioManager : MonoBehaviour {
  	
  	public static bool IsCanPlayMusic(){
  		// True when the key is 0 or unsaved, as in Awake, which defaults to on.
- 		int ip = PlayerPrefs.GetInt("MusicEnable",0);
- 		return (ip == 0) ? true: false;
+ 		return (PlayerPrefs.GetInt("MusicEnable",0) == 0) ? true: false;
  	}
  	
  	public static bool IsCanPlaySound(){
- 		int ip = PlayerPrefs.GetInt("SoundEnable",0);
- 		return (ip == 0) ? true: false;
+ 		return (PlayerPrefs.GetInt("SoundEnable",0) == 0) ? true: false;
  	}
  	
  	/// <summary>

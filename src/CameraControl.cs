@@ -154,7 +154,7 @@ public class CameraControl : MonoBehaviour {
 						// Pans only for moves over 5 pixels per frame that do not start on the
 						// ball, so dragging the ball never scrolls the view.
 						if( touch.deltaPosition.SqrMagnitude()>(5*5) && !Physics.Raycast(ray, out hit,Mathf.Infinity,layerMask)){
-							Vector3 direction = (Vector3)touch.position;
+							Vector3 direction = touch.position;
 							if(lastTouchPos != new Vector3(9999,9999,9999)){
 								direction -= lastTouchPos;
 								// Screen X/Y maps to world X/Z and is negated, so the ground
@@ -209,7 +209,7 @@ public class CameraControl : MonoBehaviour {
 					}
 
 					if(!bOnBall){
-						zoomScreenPos=(Vector3)(touch0.position + touch1.position)/2.0f;
+						zoomScreenPos=(touch0.position + touch1.position)/2.0f;
 						if(touch0.phase==TouchPhase.Moved || touch1.phase == TouchPhase.Moved )
 						{
 							Vector3 lastPinch=touch0.position-touch0.deltaPosition - (touch1.position-touch1.deltaPosition);
@@ -270,8 +270,6 @@ public class CameraControl : MonoBehaviour {
 			float yRotate=transform.rotation.eulerAngles.y + vMove.x *rotationSpeed;
 			
 			xPitch=Mathf.Clamp(xPitch, minRotateAngle, maxRotateAngle);
-			
-			Quaternion wantRotate=Quaternion.Euler(vMove.y, vMove.x, 0);
 			
 			transform.rotation=Quaternion.Euler(xPitch, yRotate, 0);
 		}
@@ -348,7 +346,7 @@ public class CameraControl : MonoBehaviour {
 		Ray ray= Camera.main.ScreenPointToRay(pointer);
 		RaycastHit hit;
 		
-		if( Physics.Raycast(ray, out hit,Mathf.Infinity,(int)zoomMask) ){
+		if( Physics.Raycast(ray, out hit,Mathf.Infinity,zoomMask) ){
 			hit.point=new Vector3(hit.point.x, thisT.position.y, hit.point.z);
 			
 			// Lerp clamps t to 0..1. Zooming out, where the speed is negative, leaves the pivot

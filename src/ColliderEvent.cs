@@ -12,7 +12,7 @@ public class ColliderEvent : MonoBehaviour {
 	void Start () {
 		if(obj == null)
 		{
-			obj = ((GameObject)transform.parent.gameObject);
+			obj = transform.parent.gameObject;
 			// Pulses the parent's alpha between its current value and 0.5, forever.
 			iTween.ColorTo(obj,iTween.Hash("a",0.5f,"time",0.5f,"easetype", iTween.EaseType.linear,"looptype",iTween.LoopType.pingPong));
 		}
@@ -28,7 +28,7 @@ public class ColliderEvent : MonoBehaviour {
 	/// open texture; state 1 does the reverse. Other state values do nothing.
 	/// </summary>
 	void OnTriggerEnter(Collider other) {
-		if(other.gameObject.tag=="balls"&&(bool)target){
+		if(other.gameObject.tag=="balls"&&target){
 			if (state == 0) {
 				state = 1;
 				iTween.MoveTo(target,iTween.Hash("position",targetOpenPoint,"islocal",true,"time",1.0f,"easetype", iTween.EaseType.linear));

@@ -101,10 +101,9 @@ public class HandControl : MonoBehaviour {
 			theAngle *= -1;
 		transform.eulerAngles = new Vector3(0, 270 + theAngle, 0);
 		
-		float power = mIsNormal ? GameControl.GetCurPower() : BookControl.GetCurPower();;
+		float power = mIsNormal ? GameControl.GetCurPower() : BookControl.GetCurPower();
 		// Power from 0 to 1 tilts the pointer from 0 to -25 degrees.
-		float forR = power *  maxR;
-		Hand_P.transform.localEulerAngles = new Vector3(0, forR, 0);		
+		Hand_P.transform.localEulerAngles = new Vector3(0, power * maxR, 0);		
 	}
 
 	
