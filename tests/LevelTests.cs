@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1, 2, 7 and 8: a level, the tutorial, the balls, the aim and the trail.</summary>
+/// <summary>A level, the tutorial, the balls, the aim and the trail.</summary>
 public class LevelTests : World
 {
 	static readonly Vector3 Hole1 = new Vector3(0, 0.5f, 0), Hole2 = new Vector3(6, 0.5f, 0);

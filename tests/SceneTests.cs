@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 3 to 6 and 9 to 13: camera, sound, obstacles, the book scene, the menu's windows,
+/// <summary>The camera, sound, obstacles, the book scene, the menu's windows,
 /// the progress store, the cursor and the markers.</summary>
 public class SceneTests : World
 {
